@@ -126,6 +126,8 @@ public class Commands
 		{
 			var text = t.GetComponent<Text>();
 			if (text != null && text.enabled) sb.AppendLine(path(t) + ": " + text.text);
+			var input = t.GetComponent<InputField>();
+			if (input != null) sb.AppendLine(path(t) + " <" + input.text + ">");
 			var image = t.GetComponent<Image>();
 			if (image != null && image.enabled) sb.AppendLine(path(t) + " [" + (image.sprite != null ? image.sprite.name : "image") + "]");
 		}
