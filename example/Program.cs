@@ -124,6 +124,7 @@ public class Commands
 		var sb = new StringBuilder();
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>().OrderBy(path))
 		{
+			if (faded(t)) continue;
 			var text = t.GetComponent<Text>();
 			if (text != null && text.enabled) sb.AppendLine(path(t) + ": " + text.text);
 			var input = t.GetComponent<InputField>();
@@ -156,6 +157,17 @@ public class Commands
 	static string path(Transform t)
 	{
 		return t.parent == null ? t.name : path(t.parent) + "/" + t.name;
+	}
+
+	/// <summary>Under a canvas group faded out to nothing.</summary>
+	static bool faded(Transform t)
+	{
+		for (; t != null; t = t.parent)
+		{
+			var group = t.GetComponent<CanvasGroup>();
+			if (group != null && group.alpha <= 0) return true;
+		}
+		return false;
 	}
 
 	static void drag(GameObject go, Vector2 delta, float seconds)

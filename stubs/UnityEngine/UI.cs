@@ -10,14 +10,38 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	// Listeners added at run time only; a copied object's event starts without them, as in Unity.
+	// Run-time listeners are not copied with the object, as in Unity; the Inspector's (persistent) calls are:
+	// prefab JSON "onClick": {"persistentCalls": [{"target": {"ref": ""}, "method": "ShowExpression", "intArgument": 0}]}.
 	[Serializable]
 	public class UnityEvent
 	{
 		List<UnityAction> calls;
+		public PersistentCall[] persistentCalls;
 		public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
 		public void RemoveListener(UnityAction call) => calls?.Remove(call);
-		public void Invoke() { if (calls != null) foreach (var c in calls.ToArray()) c(); }
+		public void Invoke()
+		{
+			if (persistentCalls != null) foreach (var p in persistentCalls) p.Invoke();
+			if (calls != null) foreach (var c in calls.ToArray()) c();
+		}
+	}
+
+	// A call set in the Inspector: the target's method (on the object or one of its components), with no or one int argument.
+	[Serializable]
+	public class PersistentCall
+	{
+		public Object target;
+		public string method;
+		public int intArgument;
+		internal void Invoke()
+		{
+			var go = target as GameObject;
+			foreach (object o in go ? go.GetComponents<Component>() : new object[] { target })
+			{
+				var m = o.GetType().GetMethod(method);
+				if (m != null) { m.Invoke(o, m.GetParameters().Length == 1 ? new object[] { intArgument } : null); return; }
+			}
+		}
 	}
 
 	[Serializable]
