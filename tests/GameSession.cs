@@ -60,6 +60,15 @@ public class GameSession : IDisposable
 		return this;
 	}
 
+	/// <summary>Boots the game again on the same saved data, as a restart of the app.</summary>
+	public GameSession Restart()
+	{
+		PhotonNetwork.ResetForTest();
+		Host.Reset();
+		Scenes.Boot();
+		return this;
+	}
+
 	public string Screen()
 	{
 		return Commands.Screen();
