@@ -19,10 +19,9 @@ public class GameSession : IDisposable
 	private readonly TextWriter _stdout = Console.Out;
 	private readonly TextWriter _stderr = Console.Error;
 
-	/// <summary>prefsFile: start again with the saved data of an earlier session.</summary>
-	public GameSession(string prefsFile = null)
+	public GameSession()
 	{
-		this.prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "brawler-test-" + Guid.NewGuid().ToString("N") + ".json");
+		this.prefsFile = Path.Combine(Path.GetTempPath(), "brawler-test-" + Guid.NewGuid().ToString("N") + ".json");
 		Environment.SetEnvironmentVariable("BRAWLER_PREFS", this.prefsFile);
 		UnityPurchasing.payForTest = false;
 		MobileAds.failToLoadForTest = false;

@@ -214,20 +214,14 @@ public class MatchTests
 	[Fact] // 18
 	public void SavedDataSurvivesARestart()
 	{
-		string copy = Path.GetTempFileName();
-		using (var s = new GameSession())
-		{
-			s.Run("wait 4", "type input_Nickname Keeper", "tap but_StartGame", "wait 5");
-			Hero.kill = 2;
-			Die(s, "tap but_Close");
-			File.Copy(s.prefsFile, copy, true);
-		}
-		using (var s = new GameSession(copy).ToMenu())
-		{
-			Assert.Contains("input_Nickname <Keeper>", s.Screen());
-			var data = LocalDataHelper.Instance.data;
-			Assert.Equal((2, 1), (data.bestKill, data.playTimes));
-		}
+		using var s = new GameSession();
+		s.Run("wait 4", "type input_Nickname Keeper", "tap but_StartGame", "wait 5");
+		Hero.kill = 2;
+		Die(s, "tap but_Close");
+		s.Restart().ToMenu();
+		Assert.Contains("input_Nickname <Keeper>", s.Screen());
+		var data = LocalDataHelper.Instance.data;
+		Assert.Equal((2, 1), (data.bestKill, data.playTimes));
 	}
 
 	[Fact] // 19
