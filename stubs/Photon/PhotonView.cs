@@ -19,16 +19,6 @@ public interface IPunObservable
 
 public struct PhotonMessageInfo
 {
-	public readonly PhotonPlayer sender;
-	public readonly double timestamp;
-	public readonly PhotonView photonView;
-
-	public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
-	{
-		this.sender = player;
-		this.timestamp = timestamp;
-		this.photonView = view;
-	}
 }
 
 public class PhotonStream

@@ -1,7 +1,5 @@
 // Stand-in for Photon PUN (classic API): Photon.MonoBehaviour (photonView) and Photon.PunBehaviour,
 // which declares the callbacks as virtual; PhotonNetwork calls them on every active behaviour.
-using ExitGames.Client.Photon;
-
 namespace Photon
 {
 	public class MonoBehaviour : UnityEngine.MonoBehaviour
@@ -12,20 +10,15 @@ namespace Photon
 
 	public class PunBehaviour : MonoBehaviour
 	{
-		public virtual void OnConnectedToMaster() { }
 		public virtual void OnJoinedLobby() { }
 		public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
 		public virtual void OnCreatedRoom() { }
 		public virtual void OnJoinedRoom() { }
 		public virtual void OnPhotonCreateRoomFailed(object[] codeAndMsg) { }
 		public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg) { }
-		public virtual void OnLeftRoom() { }
 		public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }
 		public virtual void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) { }
 		public virtual void OnPhotonPlayerPropertiesChanged(object[] playerAndUpdatedProps) { }
 		public virtual void OnMasterClientSwitched(PhotonPlayer newMasterClient) { }
-		public virtual void OnPhotonCustomRoomPropertiesChanged(Hashtable propertiesThatChanged) { }
-		public virtual void OnDisconnectedFromPhoton() { }
-		public virtual void OnPhotonInstantiate(PhotonMessageInfo info) { }
 	}
 }

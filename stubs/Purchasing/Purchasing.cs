@@ -119,7 +119,6 @@ namespace UnityEngine.Purchasing
 		private class Store : IStoreController, IExtensionProvider, IAppleExtensions
 		{
 			private readonly IStoreListener listener;
-			private readonly List<Product> paid = new List<Product>();
 			public ProductCollection products { get; } = new ProductCollection();
 			public Store(IStoreListener listener) { this.listener = listener; }
 
@@ -131,21 +130,13 @@ namespace UnityEngine.Purchasing
 				else if (!payForTest)
 					this.listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined);
 				else
-				{
-					this.paid.Add(p);
 					this.listener.ProcessPurchase(new PurchaseEventArgs(p));
-				}
 			}
 
 			public T GetExtension<T>() where T : IStoreExtension { return this is T t ? t : default; }
 
-			// Delivers again what was paid in this session; the stand-in keeps no account beyond it.
-			public void RestoreTransactions(Action<bool> callback)
-			{
-				foreach (Product p in this.paid.ToArray())
-					this.listener.ProcessPurchase(new PurchaseEventArgs(p));
-				callback(true);
-			}
+			// The stand-in keeps no account, so there is nothing to restore.
+			public void RestoreTransactions(Action<bool> callback) { callback(true); }
 		}
 	}
 }

@@ -153,11 +153,6 @@ namespace Assets.Game.Scripts.Module
 			gbb.GetUIManager.Open<UILogin>("UILogin").ResetUI();
 		}
 
-		public override void OnConnectedToMaster()
-		{
-			this.runReady();
-		}
-
 		public override void OnJoinedLobby()
 		{
 			this.runReady();
