@@ -88,7 +88,6 @@ public class RoomOptions
 	public bool IsOpen = true;
 	public bool IsVisible = true;
 	public Hashtable CustomRoomProperties;
-	public string[] CustomRoomPropertiesForLobby;
 }
 
 // Lobbies are not kept apart here.

@@ -33,7 +33,6 @@ public class PhotonStream
 	}
 
 	public bool isWriting { get; }
-	public bool isReading => !isWriting;
 	public void SendNext(object obj) => data.Add(obj);
 	public object ReceiveNext() => data[next++];
 }

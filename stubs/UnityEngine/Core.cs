@@ -37,7 +37,6 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), last = new HashSet<KeyCode>();
 		public static bool GetKey(KeyCode k) => keys.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => keys.Contains(k) && !last.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => !keys.Contains(k) && last.Contains(k);
 	}
 
 	public class Logger

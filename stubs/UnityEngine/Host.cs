@@ -9,7 +9,7 @@ namespace UnityEngine
 	public static partial class Host
 	{
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static string pendingScene, activeScene = "";
+		internal static string pendingScene;
 
 		public static string AssetsRoot = Path.Combine(AppContext.BaseDirectory, "Assets");
 
@@ -24,7 +24,6 @@ namespace UnityEngine
 			pendingScene = null;
 			if (!scenes.TryGetValue(name, out var build)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
 			foreach (var go in Life.scene.ToArray()) if (go && go.transform.parent is null && !go.keep) Life.DestroyNow(go);
-			activeScene = name;
 			build();
 		}
 
@@ -68,7 +67,6 @@ namespace UnityEngine
 			Input.keys.Clear();
 			Input.last.Clear();
 			pendingScene = null;
-			activeScene = "";
 			PrefabLoader.Forget();
 			Resources.Forget();
 			PlayerPrefs.Forget();
@@ -78,14 +76,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Host.pendingScene = sceneName; }
-		public static Scene GetActiveScene() => new Scene { name = Host.activeScene };
 	}
 }

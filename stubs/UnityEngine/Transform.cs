@@ -31,8 +31,6 @@ namespace UnityEngine
 
 		public Transform parent { get => parentValue; set => SetParent(value, true); }
 		public Transform root => parentValue is null ? this : parentValue.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public void SetParent(Transform p) => SetParent(p, true);
