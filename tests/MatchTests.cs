@@ -134,6 +134,10 @@ public class MatchTests
 		Assert.False(prop.propGraphics.activeSelf);
 		s.Run("wait 10");
 		Assert.True(prop.propGraphics.activeSelf);
+		PhotonNetwork.LeaveRoom(); // as a client that is not the master, receiving the shown prop's state
+		s.Run("wait 1.5");
+		for (int i = 0; i < 3; i++) prop.OnPhotonSerializeView(new PhotonStream(false, new object[] { (byte)RandomProp.PropState.Normal, prop.myTransform.position }), default);
+		Assert.DoesNotContain(gbb.ManagerObject.GetComponents<AudioSource>(), a => a.clip == prop.sound_Build && a.isPlaying);
 	}
 
 	[Fact] // 14
@@ -249,14 +253,24 @@ public class MatchTests
 		Assert.True(scale.localScale.x < 1);
 		s.Run("wait 0.5", "tap UIAlert/but_Confirm");
 		Assert.Equal((Vector3.one, "ok"), (scale.localScale, said));
+		ui.GetAlert().Show("A", () => ui.GetAlert().Show("A2", () => said = "chained"));
+		s.Run("tap UIAlert/but_Confirm");
+		Assert.Contains("UIAlert/tex_Content: A2", s.Screen());
+		s.Run("tap UIAlert/but_Confirm");
+		Assert.Equal("chained", said);
 		var group = Object.Instantiate(Host.LoadPrefab("Game/Prefabs/UIDamageValueNormal")).GetComponent<UITweenGroup>();
 		bool played = false;
 		group.onFinished += g => played = true;
 		group.Play();
 		s.Run("wait 1");
 		Assert.True(played);
-		ui.GetConfirm().Show("B", null, () => said = "no");
-		s.Run("tap UIConfirm/but_Cancel");
+		ui.GetConfirm().Show("B", () => ui.GetConfirm().Show("B2", () => said = "yes"), () => ui.GetConfirm().Show("B3", null, () => said = "no"));
+		s.Run("tap UIConfirm/but_Confirm");
+		Assert.Contains("UIConfirm/tex_Content: B2", s.Screen());
+		s.Run("tap UIConfirm/but_Confirm");
+		Assert.Equal("yes", said);
+		ui.GetConfirm().Show("B", null, () => ui.GetConfirm().Show("B3", null, () => said = "no"));
+		s.Run("tap UIConfirm/but_Cancel", "tap UIConfirm/but_Cancel");
 		Assert.Equal("no", said);
 		Assert.DoesNotContain("UIConfirm/", s.Screen());
 		var fx = EffectObjectPool.Instance.GetEffectObject("effect-hit01", Vector3.one, Quaternion.identity);

@@ -83,6 +83,7 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId) { }
 		public void LoadAd(AdRequest request) { this.Load(); }
 		public void Show() { this.ShowAd(); }
+		public void Destroy() { }
 	}
 
 	public class RewardBasedVideoAd : Ad

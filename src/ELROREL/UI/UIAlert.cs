@@ -51,13 +51,15 @@ namespace ELROREL.UI
 
         private void onConfirmButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
         {
-            if (_callback != null)
-            {
-                _callback();
-                // Cleared after the call so a second click cannot run the same callback again.
-                _callback = null;
-            }
+            // Cleared and hidden before the call, so a second click cannot run the same callback
+            // again and an alert that the callback shows stays up with its own callback.
+            var callback = _callback;
+            _callback = null;
             myGameObject.SetActive(false);
+            if (callback != null)
+            {
+                callback();
+            }
         }
         #endregion
     }

@@ -55,25 +55,28 @@ namespace ELROREL.UI
 
     private void onConfirmButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
     {
-      if (_confirmCallback != null)
-      {
-        _confirmCallback();
-        // Only the pressed button's callback is cleared. The other stays set until the next Show
-        // replaces it.
-        _confirmCallback = null;
-      }
-      // Either button hides the dialog, even when no callback was given.
+      // Only the pressed button's callback is cleared. The other stays set until the next Show
+      // replaces it. Either button hides the dialog, even when no callback was given, and does so
+      // before the call, so a dialog that the callback shows stays up with its own callbacks.
+      var confirmCallback = _confirmCallback;
+      _confirmCallback = null;
       myGameObject.SetActive(false);
+      if (confirmCallback != null)
+      {
+        confirmCallback();
+      }
     }
     private void onCancelButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
     {
-      if (_cancelCallback != null)
-      {
-        _cancelCallback();
-        // Cleared after the call so a second click cannot run the same cancel callback again.
-        _cancelCallback = null;
-      }
+      // Cleared and hidden before the call, so a second click cannot run the same cancel callback
+      // again and a dialog that the callback shows stays up.
+      var cancelCallback = _cancelCallback;
+      _cancelCallback = null;
       myGameObject.SetActive(false);
+      if (cancelCallback != null)
+      {
+        cancelCallback();
+      }
     }
     #endregion
   }

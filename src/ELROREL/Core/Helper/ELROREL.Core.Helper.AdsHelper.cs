@@ -49,6 +49,10 @@ namespace ELROREL.Core.Helper
 		private void requestInterstitialAd()
 		{
 			string adUnitId = "none";
+			if (this._interstitialAd != null)
+			{
+				this._interstitialAd.Destroy();
+			}
 			this._interstitialAd = new InterstitialAd(adUnitId);
 			this._interstitialAd.OnAdLoaded += new EventHandler<EventArgs>(this.handleInterstitialAdLoaded);
 			this._interstitialAd.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>(this.handleInterstitialAdFailedToLoad);

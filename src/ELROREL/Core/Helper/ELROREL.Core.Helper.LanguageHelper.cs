@@ -38,6 +38,10 @@ namespace ELROREL.Core.Helper
 					{
 			'|'
 					});
+					if (array.Length < 2)
+					{
+						continue;
+					}
 					if (!this._multiLanguagePack.ContainsKey(array[0]))
 					{
 						this._multiLanguagePack.Add(array[0], array[1]);

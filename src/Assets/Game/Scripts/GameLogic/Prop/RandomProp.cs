@@ -39,7 +39,7 @@ namespace Assets.Game.Scripts.GameLogic.Prop
                 return _state;
             }
             // The setter runs the full state transition, including visuals and sound, even when
-            // the value is unchanged, and it does so every time a state is received.
+            // the value is unchanged; a received state runs it only when it is not already shown.
             set
             {
                 switch (value)
@@ -159,7 +159,11 @@ namespace Assets.Game.Scripts.GameLogic.Prop
             {
                 // The reads must stay in the same order as the writes: the state byte first, then
                 // the position.
-                state = (PropState)stream.ReceiveNext();
+                var receivedState = (PropState)stream.ReceiveNext();
+                if (receivedState != _state || !propGraphics.activeSelf)
+                {
+                    state = receivedState;
+                }
                 myTransform.position = (Vector3)stream.ReceiveNext();
             }
         }
