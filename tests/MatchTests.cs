@@ -137,7 +137,7 @@ public class MatchTests
 		PhotonNetwork.LeaveRoom(); // as a client that is not the master, receiving the shown prop's state
 		s.Run("wait 1.5");
 		for (int i = 0; i < 3; i++) prop.OnPhotonSerializeView(new PhotonStream(false, new object[] { (byte)RandomProp.PropState.Normal, prop.myTransform.position }), default);
-		Assert.DoesNotContain(gbb.ManagerObject.GetComponents<AudioSource>(), a => a.clip == prop.sound_Build && a.isPlaying);
+		Assert.DoesNotContain(ManagerHolder.ManagerObject.GetComponents<AudioSource>(), a => a.clip == prop.sound_Build && a.isPlaying);
 	}
 
 	[Fact] // 14
@@ -232,7 +232,7 @@ public class MatchTests
 	public void FrameworkCallsWork()
 	{
 		using var s = new GameSession().ToMenu();
-		var ui = gbb.GetUIManager;
+		var ui = ManagerHolder.GetUIManager;
 		var result = ui.Open<Assets.Game.Scripts.UI.UIResult>("UIResult");
 		Assert.Same(result, ui.Open<Assets.Game.Scripts.UI.UIResult>("UIResult"));
 		ui.Close("UIResult", false);
@@ -243,7 +243,7 @@ public class MatchTests
 		s.Run("wait 0.1");
 		Assert.False(result);
 		int ticks = 0;
-		gbb.GetTimeManager.timerManager.Regist(t => ticks++, 0.5f, 3);
+		ManagerHolder.GetTimeManager.timerManager.Regist(t => ticks++, 0.5f, 3);
 		s.Run("wait 2");
 		Assert.Equal(3, ticks);
 		string said = null;
@@ -281,8 +281,8 @@ public class MatchTests
 		LocalDataHelper.Instance.data.language = 2;
 		Assert.Equal("连接服务器中...", LanguageHelper.Instance.GetString("Connecting to server..."));
 		var clip = GlobalRes.Instance.GetAudioClip("sound-swing01");
-		gbb.GetSoundManager.PlayEffect(clip);
-		Assert.Contains(gbb.ManagerObject.GetComponents<AudioSource>(), a => a.clip == clip && a.isPlaying);
+		ManagerHolder.GetSoundManager.PlayEffect(clip);
+		Assert.Contains(ManagerHolder.ManagerObject.GetComponents<AudioSource>(), a => a.clip == clip && a.isPlaying);
 		bool? watched = null;
 		AdsHelper.Instance.ShowRewardBasedVideoAd((ok, msg) => watched = ok);
 		s.Run("wait 1");

@@ -16,7 +16,7 @@ public class RuleTests
 	public void TimersTickByIntervalCountRemoveAndPause()
 	{
 		using var s = new GameSession().ToMenu();
-		var tm = gbb.GetTimeManager.timerManager;
+		var tm = ManagerHolder.GetTimeManager.timerManager;
 		int twice = 0, endless = 0, removed = 0, byCallback = 0;
 		Action<Timer> shared = t => byCallback++;
 		tm.Regist(t => twice++, 0.5f, 2);
@@ -46,7 +46,7 @@ public class RuleTests
 	public void UIManagerCachesAndCloses()
 	{
 		using var s = new GameSession().ToMenu();
-		var ui = gbb.GetUIManager;
+		var ui = ManagerHolder.GetUIManager;
 		var shop = ui.Open<UIShop>("UIShop");
 		Assert.Null(ui.Open<UISettings>("UIShop"));
 		ui.Close(shop, false);
@@ -69,7 +69,7 @@ public class RuleTests
 	public void CleanupDropsOnlyHiddenScreens()
 	{
 		using var s = new GameSession().ToMenu();
-		var ui = gbb.GetUIManager;
+		var ui = ManagerHolder.GetUIManager;
 		var shop = ui.Open<UIShop>("UIShop");
 		var settings = ui.Open<UISettings>("UISettings");
 		ui.Close("UIShop", false);
@@ -153,7 +153,7 @@ public class RuleTests
 	public void ResultTitleBoundaries()
 	{
 		using var s = new GameSession().ToMenu();
-		var result = gbb.GetUIManager.Open<UIResult>("UIResult");
+		var result = ManagerHolder.GetUIManager.Open<UIResult>("UIResult");
 		var life = new Dictionary<int, string> { [60] = "短命鬼", [61] = "天不假年", [180] = "天不假年", [181] = "风华正茂", [360] = "风华正茂", [361] = "老当益壮", [1800] = "老当益壮", [1801] = "寿与天齐" };
 		var rank = new Dictionary<int, string> { [0] = "受虐弱鸡", [1] = "最强扛把子", [2] = "万年老二哥", [3] = "江湖龙套王", [4] = "逃窜小弟", [8] = "逃窜小弟", [9] = "受虐弱鸡" };
 		foreach (var kv in life)

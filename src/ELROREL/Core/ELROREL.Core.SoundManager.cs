@@ -20,7 +20,7 @@ namespace ELROREL.Core
 		}
 		public static void Regist(int effectAudioSourceNumber = 6)
 		{
-			SoundManager._Instance = gbb.ManagerObject.AddComponent<SoundManager>();
+			SoundManager._Instance = ManagerHolder.ManagerObject.AddComponent<SoundManager>();
 			SoundManager._Instance.initialize(effectAudioSourceNumber);
 		}
 		private void initialize(int effectAudioSourceNumber)

@@ -19,7 +19,7 @@ namespace ELROREL.Core
 		}
 		public static void Regist()
 		{
-			TimeManager._Instance = gbb.ManagerObject.AddComponent<TimeManager>();
+			TimeManager._Instance = ManagerHolder.ManagerObject.AddComponent<TimeManager>();
 		}
 		private void Awake()
 		{

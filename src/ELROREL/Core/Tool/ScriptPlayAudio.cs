@@ -65,7 +65,7 @@ namespace ELROREL.Core.Tool
 		IEnumerator playAudioClip(float delay,AudioClip audioClip){
 			// Waits in scaled time, so a timeScale of 0 holds clips back.
 			yield return new WaitForSeconds (delay);
-			gbb.GetSoundManager.PlayEffect (audioClip);
+			ManagerHolder.GetSoundManager.PlayEffect (audioClip);
 		}
 	}
 }

@@ -612,10 +612,10 @@ namespace Assets.Game.Scripts.GameLogic
         public void PlayEffectAudio(AudioClip clip, float volume, float pitch)
         {
             if (IsMine()) {
-                gbb.GetSoundManager.PlayEffect(clip, volume, pitch);
+                ManagerHolder.GetSoundManager.PlayEffect(clip, volume, pitch);
             }
             else {
-                gbb.GetSoundManager.PlayEffectByDistance(clip, volume, pitch, controller.myTransform.position, LocalRolePosition, SQR_PLAY_SOUND_RADIUS);
+                ManagerHolder.GetSoundManager.PlayEffectByDistance(clip, volume, pitch, controller.myTransform.position, LocalRolePosition, SQR_PLAY_SOUND_RADIUS);
             }
         }
 

@@ -19,10 +19,10 @@ namespace Assets.Game.Scripts.Module
 
 		private void Start()
 		{
-			gbb.GetUIManager.GetLoading().Hide();
+			ManagerHolder.GetUIManager.GetLoading().Hide();
 			UINetworkState.HideUINetworkState();
 			AdsHelper.Instance.DestroyBannerView();
-			gbb.GetUIManager.Open<UIGame>("UIGame").ResetUI();
+			ManagerHolder.GetUIManager.Open<UIGame>("UIGame").ResetUI();
 		}
 
 		private void OnDestroy()
@@ -41,10 +41,10 @@ namespace Assets.Game.Scripts.Module
 			PhotonNetwork.LeaveRoom();
 			if (isExit)
 			{
-				gbb.GetSoundManager.StopBackground();
-				gbb.GetUIManager.GetLoading().Show(0, () =>
+				ManagerHolder.GetSoundManager.StopBackground();
+				ManagerHolder.GetUIManager.GetLoading().Show(0, () =>
 				{
-					gbb.GetUIManager.Close("UIGame");
+					ManagerHolder.GetUIManager.Close("UIGame");
 					SceneManager.LoadScene("login");
 				});
 				return;
@@ -65,7 +65,7 @@ namespace Assets.Game.Scripts.Module
 			SocialHelper.Instance.ReportScore(ResultModule.Kill, GlobalRes.Instance.IOS_LeaderBoard_Kill);
 			SocialHelper.Instance.ReportScore(ResultModule.LifeTime, GlobalRes.Instance.IOS_LeaderBoard_LifeTime);
 			AdsHelper.Instance.ShowInterstitialAd();
-			gbb.GetUIManager.Open<UIResult>("UIResult").ResetUI();
+			ManagerHolder.GetUIManager.Open<UIResult>("UIResult").ResetUI();
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Assets.Game.Scripts.Module
 
 		private void Start()
 		{
-			gbb.GetUIManager.GetLoading().Hide();
+			ManagerHolder.GetUIManager.GetLoading().Hide();
 			UINetworkState.HideUINetworkState();
 			LocalData data = LocalDataHelper.Instance.data;
 			// First start: a random nickname
@@ -46,8 +46,8 @@ namespace Assets.Game.Scripts.Module
 			}
 			PhotonNetwork.playerName = data.nickname;
 			AudioListener.volume = data.isEnableListener ? 1 : 0;
-			gbb.GetSoundManager.PlayBackground(this.music);
-			gbb.GetUIManager.Open<UILogin>("UILogin").ResetUI();
+			ManagerHolder.GetSoundManager.PlayBackground(this.music);
+			ManagerHolder.GetUIManager.Open<UILogin>("UILogin").ResetUI();
 			this.ResetShowRole();
 			AdsHelper.Instance.ShowBannerView();
 		}
@@ -147,10 +147,10 @@ namespace Assets.Game.Scripts.Module
 		/// </summary>
 		private void backToMenu(string tips)
 		{
-			gbb.GetUIManager.GetLoading().Hide();
+			ManagerHolder.GetUIManager.GetLoading().Hide();
 			UINetworkState.HideUINetworkState();
-			gbb.GetUIManager.GetAlert().Show(tips);
-			gbb.GetUIManager.Open<UILogin>("UILogin").ResetUI();
+			ManagerHolder.GetUIManager.GetAlert().Show(tips);
+			ManagerHolder.GetUIManager.Open<UILogin>("UILogin").ResetUI();
 		}
 
 		public override void OnJoinedLobby()
@@ -186,9 +186,9 @@ namespace Assets.Game.Scripts.Module
 			PhotonNetwork.player.SetSelectRoleID(LocalDataHelper.Instance.data.selectRoleID);
 			if (this._isTeamRoom)
 			{
-				gbb.GetUIManager.GetLoading().Hide();
+				ManagerHolder.GetUIManager.GetLoading().Hide();
 				UINetworkState.HideUINetworkState();
-				gbb.GetUIManager.Open<UITeam>("UITeam").ResetUI();
+				ManagerHolder.GetUIManager.Open<UITeam>("UITeam").ResetUI();
 			}
 			else
 			{
@@ -211,7 +211,7 @@ namespace Assets.Game.Scripts.Module
 
 		private void onLogHandler(string content)
 		{
-			gbb.GetUIManager.GetAlert().Show(content);
+			ManagerHolder.GetUIManager.GetAlert().Show(content);
 		}
 	}
 }

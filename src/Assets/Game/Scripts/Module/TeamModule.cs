@@ -22,17 +22,17 @@ namespace Assets.Game.Scripts.Module
 				ModuleManager.Instance.team = null;
 			}
 			// A player taken along by the master's LoadLevel still has the lobby open
-			if (gbb.GetUIManager != null)
+			if (ManagerHolder.GetUIManager != null)
 			{
-				gbb.GetUIManager.Close("UITeam");
+				ManagerHolder.GetUIManager.Close("UITeam");
 			}
 		}
 
 		public void LeftRoom()
 		{
 			PhotonNetwork.LeaveRoom();
-			gbb.GetUIManager.Close("UITeam");
-			gbb.GetUIManager.Open<UILogin>("UILogin").ResetUI();
+			ManagerHolder.GetUIManager.Close("UITeam");
+			ManagerHolder.GetUIManager.Open<UILogin>("UILogin").ResetUI();
 		}
 
 		/// <summary>

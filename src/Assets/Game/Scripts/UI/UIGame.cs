@@ -276,7 +276,7 @@ namespace Assets.Game.Scripts.UI
                 var vector = position - target;
                 var angle = Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
                 var position1 = Vector3.zero;
-                RectTransformUtility.ScreenPointToWorldPointInRectangle(myRectTransform, target, gbb.GetUIManager.GetUICamera(), out position1);
+                RectTransformUtility.ScreenPointToWorldPointInRectangle(myRectTransform, target, ManagerHolder.GetUIManager.GetUICamera(), out position1);
                 rectTransform_Arrow.position = position1;
                 rectTransform_Direction.rotation = Quaternion.Euler(0f, 0f, angle);
                 // Keeps the crown icon upright while its parent rotates.
@@ -341,7 +341,7 @@ namespace Assets.Game.Scripts.UI
             }
             // Converts the world hit position into the damage layer's UI space through the game
             // camera.
-            var position1 = gbb.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIDamageValues, position, GameManager.Instance.cameraManager.myCamera);
+            var position1 = ManagerHolder.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIDamageValues, position, GameManager.Instance.cameraManager.myCamera);
             if (crit)
             {
                 var ui = UnityEngine.Object.Instantiate(_Instance.prefab_UIDamageValueCrit).GetComponent<UIDamageValueCrit>();
@@ -372,7 +372,7 @@ namespace Assets.Game.Scripts.UI
             {
                 return;
             }
-            var position1 = gbb.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIPropTypeTips, position, GameManager.Instance.cameraManager.myCamera);
+            var position1 = ManagerHolder.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIPropTypeTips, position, GameManager.Instance.cameraManager.myCamera);
             var ui = UnityEngine.Object.Instantiate(_Instance.prefab_UIPropTypeTips).GetComponent<UIPropTypeTips>();
             ui.myRectTransform.SetParent(_Instance.rectTransform_UIPropTypeTips);
             ui.myRectTransform.sizeDelta = Vector2.zero;

@@ -107,7 +107,7 @@ namespace Assets.Game.Scripts.UI
         {
             if (parent != null)
             {
-                myRectTransform.position = gbb.GetUIManager.WorldPositionToWorldPointInRectangle(parent, role.controller.uiPoint.position, GameManager.Instance.cameraManager.myCamera);
+                myRectTransform.position = ManagerHolder.GetUIManager.WorldPositionToWorldPointInRectangle(parent, role.controller.uiPoint.position, GameManager.Instance.cameraManager.myCamera);
             }
         }
 

@@ -67,7 +67,7 @@ namespace Assets.Game.Scripts.UI
 
         void onCloseButtonClickHandler(PointerEventData eventData)
         {
-            gbb.GetUIManager.Close(this, true);
+            ManagerHolder.GetUIManager.Close(this, true);
         }
     }
 }

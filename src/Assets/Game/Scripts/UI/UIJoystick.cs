@@ -79,7 +79,7 @@ namespace Assets.Game.Scripts.UI
         {
             // Screen point onto the stick's plane, then into its local space.
             Vector3 point;
-            RectTransformUtility.ScreenPointToWorldPointInRectangle(myRectTransform, eventData.position, gbb.GetUIManager.GetUICamera(), out point);
+            RectTransformUtility.ScreenPointToWorldPointInRectangle(myRectTransform, eventData.position, ManagerHolder.GetUIManager.GetUICamera(), out point);
             return myRectTransform.InverseTransformPoint(point);
         }
     }

@@ -78,15 +78,15 @@ namespace Assets.Game.Scripts.UI
         {
             if (string.IsNullOrEmpty(nickname))
             {
-                gbb.GetUIManager.GetAlert().Show("昵称不能为空！");
+                ManagerHolder.GetUIManager.GetAlert().Show("昵称不能为空！");
             }
             else if (nickname.Contains(" "))
             {
-                gbb.GetUIManager.GetAlert().Show("昵称不能包含空格！");
+                ManagerHolder.GetUIManager.GetAlert().Show("昵称不能包含空格！");
             }
             else if (BadWordFilterHelper.Instance.IsContainsBadWord(nickname))
             {
-                gbb.GetUIManager.GetAlert().Show("昵称不能包含非法词语！");
+                ManagerHolder.GetUIManager.GetAlert().Show("昵称不能包含非法词语！");
             }
             else
             {
@@ -101,21 +101,21 @@ namespace Assets.Game.Scripts.UI
 
         private void onStartGameButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
         {
-            gbb.GetSoundManager.StopBackground();
-            gbb.GetSoundManager.PlayEffect(sound_StartGame);
+            ManagerHolder.GetSoundManager.StopBackground();
+            ManagerHolder.GetSoundManager.PlayEffect(sound_StartGame);
 
             // The menu closes and the loading screen is shown before the login module is reached;
             // the module call runs only in the loading callback.
-            gbb.GetUIManager.Close(this);
+            ManagerHolder.GetUIManager.Close(this);
             UINetworkState.ShowUINetworkState("连接服务器中...");
-            gbb.GetUIManager.GetLoading().Show(0, () =>
+            ManagerHolder.GetUIManager.GetLoading().Show(0, () =>
             {
                 if (ModuleManager.Instance.login != null)
                     ModuleManager.Instance.login.StartGame();
                 else
                 {
                     SceneManager.LoadScene("login");
-                    gbb.GetUIManager.GetAlert().Show("LoginModule null Error");
+                    ManagerHolder.GetUIManager.GetAlert().Show("LoginModule null Error");
                 }
             });
         }
@@ -127,16 +127,16 @@ namespace Assets.Game.Scripts.UI
 
         private void onSelectRoleButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
         {
-            gbb.GetUIManager.Open<UISelectRole>("UISelectRole").ResetUI();
+            ManagerHolder.GetUIManager.Open<UISelectRole>("UISelectRole").ResetUI();
             // The false argument is passed to Close by the screens that swap to a sibling screen,
             // unlike the start, join and exit paths.
-            gbb.GetUIManager.Close(this, false);
+            ManagerHolder.GetUIManager.Close(this, false);
         }
 
         private void onSettingsButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
         {
-            gbb.GetUIManager.Open<UISettings>("UISettings").ResetUI();
-            gbb.GetUIManager.Close(this, false);
+            ManagerHolder.GetUIManager.Open<UISettings>("UISettings").ResetUI();
+            ManagerHolder.GetUIManager.Close(this, false);
         }
 
         private void onNoticeButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
@@ -158,16 +158,16 @@ namespace Assets.Game.Scripts.UI
         {
             if (name.Equals("0"))
             {
-                gbb.GetUIManager.Close(this);
+                ManagerHolder.GetUIManager.Close(this);
                 UINetworkState.ShowUINetworkState("连接服务器中...");
-                gbb.GetUIManager.GetLoading().Show(0, () =>
+                ManagerHolder.GetUIManager.GetLoading().Show(0, () =>
                 {
                     if (ModuleManager.Instance.login != null)
                         ModuleManager.Instance.login.CreateTeamRoom();
                     else
                     {
                         SceneManager.LoadScene("login");
-                        gbb.GetUIManager.GetAlert().Show("LoginModule null Error");
+                        ManagerHolder.GetUIManager.GetAlert().Show("LoginModule null Error");
                     }
                 });
             }
@@ -185,27 +185,27 @@ namespace Assets.Game.Scripts.UI
         {
             if (string.IsNullOrEmpty(roomName))
             {
-                gbb.GetUIManager.GetAlert().Show("房间ID不能为空！");
+                ManagerHolder.GetUIManager.GetAlert().Show("房间ID不能为空！");
             }
             else if (roomName.Contains(" "))
             {
-                gbb.GetUIManager.GetAlert().Show("房间ID不能包含空格！");
+                ManagerHolder.GetUIManager.GetAlert().Show("房间ID不能包含空格！");
             }
             else
             {
                 // Upper-cased before joining, so an id typed in lower case, such as "ab12",
                 // becomes "AB12".
                 roomName = roomName.ToUpper();
-                gbb.GetUIManager.Close(this);
+                ManagerHolder.GetUIManager.Close(this);
                 UINetworkState.ShowUINetworkState("连接服务器中...");
-                gbb.GetUIManager.GetLoading().Show(0, () =>
+                ManagerHolder.GetUIManager.GetLoading().Show(0, () =>
                 {
                     if (ModuleManager.Instance.login != null)
                         ModuleManager.Instance.login.JoinTeamRoom(roomName);
                     else
                     {
                         SceneManager.LoadScene("login");
-                        gbb.GetUIManager.GetAlert().Show("LoginModule null Error");
+                        ManagerHolder.GetUIManager.GetAlert().Show("LoginModule null Error");
                     }
                 });
             }

@@ -45,7 +45,7 @@ namespace Assets.Game.Scripts.UI
             historyBest.SetActive(false);
             if (ResultModule.IsBestKill)
             {
-                gbb.GetTimeManager.timerManager.Regist((t) =>
+                ManagerHolder.GetTimeManager.timerManager.Regist((t) =>
                 {
                     if (historyBest != null)
                         historyBest.SetActive(true);
@@ -111,9 +111,9 @@ namespace Assets.Game.Scripts.UI
         {
             // The screen is closed and the scene loaded inside the loading callback, so both
             // happen once the loading screen is up.
-            gbb.GetUIManager.GetLoading().Show(0, () =>
+            ManagerHolder.GetUIManager.GetLoading().Show(0, () =>
             {
-                gbb.GetUIManager.Close(this);
+                ManagerHolder.GetUIManager.Close(this);
                 SceneManager.LoadScene("login");
             });
         }

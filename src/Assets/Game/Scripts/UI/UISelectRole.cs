@@ -129,8 +129,8 @@ namespace Assets.Game.Scripts.UI
 
         private void onBackButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
         {
-            gbb.GetUIManager.Open<UILogin>("UILogin").ResetUI();
-            gbb.GetUIManager.Close(this);
+            ManagerHolder.GetUIManager.Open<UILogin>("UILogin").ResetUI();
+            ManagerHolder.GetUIManager.Close(this);
         }
 
         private void onSelectButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
@@ -139,21 +139,21 @@ namespace Assets.Game.Scripts.UI
             // interactability is checked here to refuse disabled states.
             if (selectButton.IsInteractable())
             {
-                gbb.GetSoundManager.PlayEffect(sound_SelectRole);
+                ManagerHolder.GetSoundManager.PlayEffect(sound_SelectRole);
                 LocalDataHelper.Instance.data.selectRoleID = currentShowRoleID;
                 LocalDataHelper.Instance.WriteData();
                 // The selection is saved before the login module refreshes its displayed role, so
                 // that refresh can read the new id.
                 ModuleManager.Instance.login.ResetShowRole();
-                gbb.GetUIManager.Open<UILogin>("UILogin").ResetUI();
-                gbb.GetUIManager.Close(this);
+                ManagerHolder.GetUIManager.Open<UILogin>("UILogin").ResetUI();
+                ManagerHolder.GetUIManager.Close(this);
             }
         }
 
         private void onShopButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
         {
             // The shop opens over this screen, which stays open beneath it.
-            gbb.GetUIManager.Open<UIShop>("UIShop").ResetUI();
+            ManagerHolder.GetUIManager.Open<UIShop>("UIShop").ResetUI();
         }
     }
 }

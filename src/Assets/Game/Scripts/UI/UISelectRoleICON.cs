@@ -42,7 +42,7 @@ namespace Assets.Game.Scripts.UI
 
         private void onClickHandler()
         {
-            gbb.GetSoundManager.PlayEffect(sound_SelectICON);
+            ManagerHolder.GetSoundManager.PlayEffect(sound_SelectICON);
             uiSelectRole.SelectShowRole(roleID);
         }
     }

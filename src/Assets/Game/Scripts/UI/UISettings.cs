@@ -71,8 +71,8 @@ namespace Assets.Game.Scripts.UI
                 // The sound toggle below changes data without saving, so the setting is written to
                 // storage only here.
                 LocalDataHelper.Instance.WriteData();
-                gbb.GetUIManager.Open<UILogin>("UILogin").ResetUI();
-                gbb.GetUIManager.Close(this, false);
+                ManagerHolder.GetUIManager.Open<UILogin>("UILogin").ResetUI();
+                ManagerHolder.GetUIManager.Close(this, false);
             }
         }
 

@@ -51,7 +51,7 @@ namespace Assets.Game.Scripts.UI
             }
             else
             {
-                gbb.GetUIManager.GetAlert().Show("您已经拥有了这个英雄！");
+                ManagerHolder.GetUIManager.GetAlert().Show("您已经拥有了这个英雄！");
             }
         }
 
@@ -62,7 +62,7 @@ namespace Assets.Game.Scripts.UI
 
         private void onCloseButtonClickHandler(UnityEngine.EventSystems.PointerEventData eventData)
         {
-            gbb.GetUIManager.Close(this);
+            ManagerHolder.GetUIManager.Close(this);
         }
     }
 }

@@ -115,7 +115,7 @@ namespace Assets.Game.Scripts.UI
                     // screen opens.
                     LocalDataHelper.Instance.WriteData();
 
-                    gbb.GetUIManager.Open<UIGetRole>("UIGetRole", null).SetShowRole(nextGetRoleID);
+                    ManagerHolder.GetUIManager.Open<UIGetRole>("UIGetRole", null).SetShowRole(nextGetRoleID);
                     ResetUI();
                 }
             }

@@ -114,18 +114,18 @@ namespace Assets.Game.Scripts.UI
                 // Starting needs at least two players in the room.
                 if (PhotonNetwork.playerList.Length > 1)
                 {
-                    gbb.GetSoundManager.PlayEffect(sound_StartGame);
+                    ManagerHolder.GetSoundManager.PlayEffect(sound_StartGame);
                     // The lobby is closed and the game started only in the loading screen's
                     // callback.
-                    gbb.GetUIManager.GetLoading().Show(0, () =>
+                    ManagerHolder.GetUIManager.GetLoading().Show(0, () =>
                     {
-                        gbb.GetUIManager.Close(this, true);
+                        ManagerHolder.GetUIManager.Close(this, true);
                         ModuleManager.Instance.team.StartGame();
                     });
                 }
                 else
                 {
-                    gbb.GetUIManager.GetAlert().Show("人数不足，无法开始游戏！", null);
+                    ManagerHolder.GetUIManager.GetAlert().Show("人数不足，无法开始游戏！", null);
                 }
             }
         }

@@ -61,7 +61,7 @@ namespace Assets.Game.Scripts.GameLogic.Prop
             propGraphics.SetActive(true);
             propAnimator.Play("build");
             propCollider.enabled = true;
-            ELROREL.Core.gbb.GetSoundManager.PlayEffect(sound_Build);
+            ELROREL.Core.ManagerHolder.GetSoundManager.PlayEffect(sound_Build);
 
             // Only the master client picks a new spawn point; other clients get the position from
             // serialization.

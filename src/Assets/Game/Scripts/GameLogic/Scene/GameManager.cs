@@ -80,7 +80,7 @@ namespace Assets.Game.Scripts.GameLogic.Scene {
 				Role.RoleListSort ();
 			}, 1, -1);
 
-			gbb.GetSoundManager.PlayBackground (music, .5f, 1f);
+			ManagerHolder.GetSoundManager.PlayBackground (music, .5f, 1f);
 		}
 
 		private void Update () {
@@ -166,8 +166,8 @@ namespace Assets.Game.Scripts.GameLogic.Scene {
 				ResultModule.LifeTime = Mathf.CeilToInt (lifeTimer);
 				ResultModule.Rank = rank;
 
-				gbb.GetSoundManager.StopBackground ();
-				gbb.GetUIManager.Close ("UIGame", true);
+				ManagerHolder.GetSoundManager.StopBackground ();
+				ManagerHolder.GetUIManager.Close ("UIGame", true);
 
 				// Leaving is delayed 2 seconds after the game UI closes.
 				this.RegistTimer (t => {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace ELROREL.Core
 {
-    public class gbb
+    public class ManagerHolder
     {
         private static GameObject _ManagerObject;
 
