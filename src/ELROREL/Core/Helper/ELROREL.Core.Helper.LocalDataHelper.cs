@@ -63,13 +63,13 @@ namespace ELROREL.Core.Helper
 		{
 			Debug.Log("[LocalDataHelper]:ReadData");
 			this._data = new LocalData();
-			string @string = PlayerPrefs.GetString("WQGAMEDATA");
-			Debug.Log("[LocalDataHelper]:" + @string);
-			if (!string.IsNullOrEmpty(@string))
+			string json = PlayerPrefs.GetString(DATA_KEY);
+			Debug.Log("[LocalDataHelper]:" + json);
+			if (!string.IsNullOrEmpty(json))
 			{
 				try
 				{
-					this._data = JsonUtility.FromJson<LocalData>(@string);
+					this._data = JsonUtility.FromJson<LocalData>(json);
 				}
 				catch (Exception ex)
 				{
@@ -90,7 +90,7 @@ namespace ELROREL.Core.Helper
 				try
 				{
 					string value = JsonUtility.ToJson(this._data);
-					PlayerPrefs.SetString("WQGAMEDATA", value);
+					PlayerPrefs.SetString(DATA_KEY, value);
 					PlayerPrefs.Save();
 					Debug.Log("[LocalDataHelper]:" + value);
 				}

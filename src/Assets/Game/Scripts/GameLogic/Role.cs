@@ -339,19 +339,19 @@ namespace Assets.Game.Scripts.GameLogic
         {
             switch (evt.Data.Name)
             {
-                case "hit": //出招判定声明周期
+                case RoleAnimationEvent.HIT: //出招判定声明周期
                     onHitEventHandler();
                     break;
-                case "move"://允许动态移动
+                case RoleAnimationEvent.MOVE://允许动态移动
                     onMoveEventHandler(evt.intValue);
                     break;
-                case "combos"://连击
+                case RoleAnimationEvent.COMBOS://连击
                     onCombosEventHandler(evt.intValue);
                     break;
-                case "effect"://特效
+                case RoleAnimationEvent.EFFECT://特效
                     onEffectEventHandler(evt.stringValue, evt.intValue);
                     break;
-                case "sound"://声音
+                case RoleAnimationEvent.SOUND://声音
                     onSoundEventHandler(evt.stringValue);
                     break;
             }

@@ -50,7 +50,7 @@ namespace Assets.Game.Scripts.GameLogic.Effect
             {
                 // The pitch varies randomly around 1 by up to pitchOffset, so an offset of 0.2
                 // gives a pitch between 0.8 and 1.2.
-                ELROREL.Core.ManagerHolder.GetSoundManager.PlayEffectByDistance(sound, 1, 1 + UnityEngine.Random.Range(-pitchOffset, pitchOffset), Role.LocalRolePosition, position, 100);
+                ELROREL.Core.ManagerHolder.GetSoundManager.PlayEffectByDistance(sound, 1, 1 + UnityEngine.Random.Range(-pitchOffset, pitchOffset), Role.LocalRolePosition, position, Role.SQR_PLAY_SOUND_RADIUS);
             }
         }
 
