@@ -25,7 +25,6 @@ namespace ELROREL.Core
 		}
 		private void initialize(int effectAudioSourceNumber)
 		{
-			GameObject gameObject = base.gameObject;
 			gameObject.AddComponent<AudioListener>();
 			this._backgroundAudioSource = gameObject.AddComponent<AudioSource>();
 			this._backgroundAudioSource.loop = true;
@@ -72,10 +71,9 @@ namespace ELROREL.Core
 		}
 		public void PlayEffect(AudioClip clip, float volume, float pitch)
 		{
-			AudioSource[] effectAudioSources = this._effectAudioSources;
-			for (int i = 0; i < effectAudioSources.Length; i++)
+			for (int i = 0; i < this._effectAudioSources.Length; i++)
 			{
-				AudioSource audioSource = effectAudioSources[i];
+				AudioSource audioSource = this._effectAudioSources[i];
 				if (!audioSource.isPlaying)
 				{
 					audioSource.clip = clip;
@@ -105,10 +103,9 @@ namespace ELROREL.Core
 		}
 		public void StopEffect()
 		{
-			AudioSource[] effectAudioSources = this._effectAudioSources;
-			for (int i = 0; i < effectAudioSources.Length; i++)
+			for (int i = 0; i < this._effectAudioSources.Length; i++)
 			{
-				AudioSource audioSource = effectAudioSources[i];
+				AudioSource audioSource = this._effectAudioSources[i];
 				if (audioSource.isPlaying)
 				{
 					audioSource.Stop();

@@ -31,25 +31,25 @@ namespace ELROREL.Core.Helper
 			using (MemoryStream memoryStream = new MemoryStream(textAsset.bytes))
 			{
 				StreamReader streamReader = new StreamReader(memoryStream, Encoding.UTF8);
-				string text;
-				while ((text = streamReader.ReadLine()) != null)
+				string line;
+				while ((line = streamReader.ReadLine()) != null)
 				{
-					string[] array = text.Split(new char[]
+					string[] pair = line.Split(new char[]
 					{
 			'|'
 					});
-					if (array.Length < 2)
+					if (pair.Length < 2)
 					{
 						continue;
 					}
-					if (!this._multiLanguagePack.ContainsKey(array[0]))
+					if (!this._multiLanguagePack.ContainsKey(pair[0]))
 					{
-						this._multiLanguagePack.Add(array[0], array[1]);
-						Debug.Log(text);
+						this._multiLanguagePack.Add(pair[0], pair[1]);
+						Debug.Log(line);
 					}
 					else
 					{
-						Debug.LogWarning("Key Repeat>>>" + array[0]);
+						Debug.LogWarning("Key Repeat>>>" + pair[0]);
 					}
 				}
 				streamReader.Close();

@@ -275,9 +275,9 @@ namespace Assets.Game.Scripts.UI
                 // the direction to look.
                 var vector = position - target;
                 var angle = Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
-                var position1 = Vector3.zero;
-                RectTransformUtility.ScreenPointToWorldPointInRectangle(myRectTransform, target, ManagerHolder.GetUIManager.GetUICamera(), out position1);
-                rectTransform_Arrow.position = position1;
+                var arrowPosition = Vector3.zero;
+                RectTransformUtility.ScreenPointToWorldPointInRectangle(myRectTransform, target, ManagerHolder.GetUIManager.GetUICamera(), out arrowPosition);
+                rectTransform_Arrow.position = arrowPosition;
                 rectTransform_Direction.rotation = Quaternion.Euler(0f, 0f, angle);
                 // Keeps the crown icon upright while its parent rotates.
                 rectTransform_King.rotation = Quaternion.Euler(0f, 0f, 0f);
@@ -341,7 +341,7 @@ namespace Assets.Game.Scripts.UI
             }
             // Converts the world hit position into the damage layer's UI space through the game
             // camera.
-            var position1 = ManagerHolder.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIDamageValues, position, GameManager.Instance.cameraManager.myCamera);
+            var uiPosition = ManagerHolder.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIDamageValues, position, GameManager.Instance.cameraManager.myCamera);
             if (crit)
             {
                 var ui = UnityEngine.Object.Instantiate(_Instance.prefab_UIDamageValueCrit).GetComponent<UIDamageValueCrit>();
@@ -351,7 +351,7 @@ namespace Assets.Game.Scripts.UI
                 ui.myRectTransform.sizeDelta = Vector2.zero;
                 ui.myRectTransform.localRotation = Quaternion.identity;
                 ui.myRectTransform.localScale = Vector3.one;
-                ui.myRectTransform.position = position1;
+                ui.myRectTransform.position = uiPosition;
                 ui.SetUIDamageValueCrit(damage, direction);
             }
             else
@@ -361,7 +361,7 @@ namespace Assets.Game.Scripts.UI
                 ui.myRectTransform.sizeDelta = Vector2.zero;
                 ui.myRectTransform.localRotation = Quaternion.identity;
                 ui.myRectTransform.localScale = Vector3.one;
-                ui.myRectTransform.position = position1;
+                ui.myRectTransform.position = uiPosition;
                 ui.SetUIDamageValueNormal(damage, direction);
             }
         }
@@ -372,13 +372,13 @@ namespace Assets.Game.Scripts.UI
             {
                 return;
             }
-            var position1 = ManagerHolder.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIPropTypeTips, position, GameManager.Instance.cameraManager.myCamera);
+            var uiPosition = ManagerHolder.GetUIManager.WorldPositionToWorldPointInRectangle(_Instance.rectTransform_UIPropTypeTips, position, GameManager.Instance.cameraManager.myCamera);
             var ui = UnityEngine.Object.Instantiate(_Instance.prefab_UIPropTypeTips).GetComponent<UIPropTypeTips>();
             ui.myRectTransform.SetParent(_Instance.rectTransform_UIPropTypeTips);
             ui.myRectTransform.sizeDelta = Vector2.zero;
             ui.myRectTransform.localRotation = Quaternion.identity;
             ui.myRectTransform.localScale = Vector3.one;
-            ui.myRectTransform.position = position1;
+            ui.myRectTransform.position = uiPosition;
             ui.ResetUI(text);
         }
 

@@ -130,7 +130,7 @@ namespace Assets.Game.Scripts.GameLogic.Effect
 
 		private EffectObject createNewEffectObject(GameObject prefab)
 		{
-			var result = (Instantiate(prefab) as GameObject).GetComponent<EffectObject>();
+			var result = Instantiate(prefab).GetComponent<EffectObject>();
 			result.name = prefab.name;
 			return result;
 		}

@@ -113,13 +113,13 @@ namespace Assets.Game.Scripts.GameLogic.Scene {
 			if (roleModel != null) {
 				Vector3 position = mapManager.GetRandomPosition ();
 				// Current nicknames are collected so the random nickname helper can avoid them.
-				string[] strArray = new string[Role.RoleList.Count];
-				for (int i = 0; i < strArray.Length; i++) {
-					strArray [i] = Role.RoleList [i].nickname;
+				string[] nicknames = new string[Role.RoleList.Count];
+				for (int i = 0; i < nicknames.Length; i++) {
+					nicknames [i] = Role.RoleList [i].nickname;
 				}
 				// A scene object is owned by the room rather than a player, so the computer
 				// fighter survives its creator leaving.
-				PhotonNetwork.InstantiateSceneObject (roleModel.resourceName, position, Quaternion.identity, 0, new object[]{ NicknameHelper.Instance.GetRandomNickname (strArray) });
+				PhotonNetwork.InstantiateSceneObject (roleModel.resourceName, position, Quaternion.identity, 0, new object[]{ NicknameHelper.Instance.GetRandomNickname (nicknames) });
 			}
 		}
 
