@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>The menu jobs 1-10 of DESIGN.md, each driven by typed commands as a player would.</summary>
+/// <summary>The menu screens and the start, each driven by typed commands as a player would.</summary>
 public class JobTests
 {
 	static string Do(GameSession s, params string[] lines)

@@ -13,7 +13,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 11-19: the match, its end, saved data and the framework's own calls.</summary>
+/// <summary>The match, its end, saved data and the framework's own calls.</summary>
 public class MatchTests
 {
 	static Role Hero => Role.LocalRole;
